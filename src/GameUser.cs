@@ -140,3 +140,8 @@ public class Stage
         };
     }
 }
+
+[Serializable]
+public class CharacterData
+{
+}

@@ -1,0 +1,13 @@
+public enum FirebaseStatus
+{
+	Faulted,
+	Checking,
+	Available,
+	Initialing,
+	Initialized,
+	UnkownError,
+	Canceled,
+	Completed,
+	TimeOut,
+	Getting
+}

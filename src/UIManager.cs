@@ -1,0 +1,5 @@
+public static class UIManager
+{
+	public static string screenMainName;
+	public static string screenPopupName;
+}
