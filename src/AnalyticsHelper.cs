@@ -20,12 +20,12 @@ public class AnalyticsHelper : MonoBehaviour {
 	#region unity analytics
 
 	/// <summary>
-	/// Reads curStage and curTrack directly, so both must be set before calling, even when the
-	/// guard lets the call through.
+	/// Does nothing while no stage is selected; reads curTrack directly, so it must be set with the
+	/// stage.
 	/// </summary>
 	static public void LogTrack(string _event, int _rank = 0, int _process = 0, int _perfect = 0)
 	{
-		if (instance == null && GameUIManager.curStage != null && UILog.isDebugMode)
+		if (instance == null || GameUIManager.curStage == null || UILog.isDebugMode)
 			return;
 		var eventData = new Dictionary<string, object>()
 		{
@@ -67,7 +67,7 @@ public class AnalyticsHelper : MonoBehaviour {
 
 	static public void MostHardTrack(int count = 0)
 	{
-		if (instance == null && GameUIManager.curStage != null && GameUIManager.curTrack != null)
+		if (instance == null || GameUIManager.curStage == null || GameUIManager.curTrack == null)
 			return;
 		var eventData = new Dictionary<string, object>()
 		{
@@ -185,7 +185,7 @@ public class AnalyticsHelper : MonoBehaviour {
 		// The Unity and Firebase ShowAd event is sent before the guard below, so it is logged
 		// whatever the guard decides.
 		ShowAd("ShowAd_Rewarded", placementName);
-		if (instance == null && GameUIManager.UserData != null && GameUIManager.curTrack != null)
+		if (instance == null || GameUIManager.UserData == null)
 			return;
 		var eventData = new Dictionary<string, object>()
 		{
@@ -221,7 +221,7 @@ public class AnalyticsHelper : MonoBehaviour {
 
 	static public void ShowAd(string eventName, string _action)
 	{
-		if (instance == null && GameUIManager.UserData != null && GameUIManager.curTrack != null)
+		if (instance == null || GameUIManager.UserData == null)
 			return;
 		var eventData = new Dictionary<string, object>()
 		{
@@ -316,7 +316,7 @@ public class AnalyticsHelper : MonoBehaviour {
 
 	static public void LevelProcess(string actionName)
     {
-        if (instance == null && GameUIManager.UserData != null && GameUIManager.UserData.stages != null && GameUIManager.UserData.tracks != null && UILog.isDebugMode)
+        if (instance == null || GameUIManager.UserData == null || GameUIManager.UserData.stages == null || GameUIManager.UserData.tracks == null || UILog.isDebugMode)
             return;
 		// stageUnlock counts stages with unlock == 1; totalStars sums every stage's rank,
 		// including locked ones.

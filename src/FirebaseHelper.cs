@@ -118,10 +118,10 @@ public class FirebaseHelper : MonoBehaviour
                 // are not guaranteed to be on Unity's main thread.
                 FirebaseApp.CheckAndFixDependenciesAsync().ContinueWith(task =>
                 {
-                    if (task != null)
+                    // A faulted or canceled check has no Result to read, so it is reported as
+                    // Faulted below.
+                    if (task != null && !task.IsFaulted && !task.IsCanceled)
                     {
-                        // Reading Result rethrows if the task faulted; that throw happens inside
-                        // the continuation, not in the try around this call.
                         DependencyStatus = task.Result;
                         if (DependencyStatus == DependencyStatus.Available)
                         {
@@ -282,7 +282,7 @@ public class FirebaseHelper : MonoBehaviour
                     if (fetchTask.IsCanceled)
                     {
                         Debug.LogError("Fetch canceled.");
-                        actionOnDone(FirebaseStatus.Canceled);
+                        if (isProcess) actionOnDone(FirebaseStatus.Canceled);
                         // Stops the wait loop below and keeps the timeout callback from firing as
                         // well.
                         isProcess = false;
@@ -291,7 +291,7 @@ public class FirebaseHelper : MonoBehaviour
                     else if (fetchTask.IsFaulted)
                     {
                         UILog.LogError("Fetch encountered an error.");
-                        actionOnDone(FirebaseStatus.UnkownError);
+                        if (isProcess) actionOnDone(FirebaseStatus.UnkownError);
                         isProcess = false;
                         return;
                     }
@@ -307,9 +307,8 @@ public class FirebaseHelper : MonoBehaviour
                             FirebaseRemoteConfig.ActivateFetched();
                             Debug.Log(string.Format("[Firebase] DoFetchRemoteData Remote data loaded and ready (last fetch time {0}).", info.FetchTime));
                             // Completed is skipped if the wait has already timed out, but the
-                            // fetched values are still activated. The failure and pending branches
-                            // have no such test, so after a timeout actionOnDone can be called
-                            // twice.
+                            // fetched values are still activated. Every other result is skipped
+                            // after a timeout too, so actionOnDone is called once.
                             if (isProcess) actionOnDone(FirebaseStatus.Completed);
                             break;
                         case LastFetchStatus.Failure:
@@ -319,17 +318,17 @@ public class FirebaseHelper : MonoBehaviour
                             {
                                 case FetchFailureReason.Error:
                                     UILog.LogError("[Firebase] DoFetchRemoteData Fetch failed for unknown reason");
-                                    actionOnDone(FirebaseStatus.UnkownError);
+                                    if (isProcess) actionOnDone(FirebaseStatus.UnkownError);
                                     break;
                                 case FetchFailureReason.Throttled:
                                     UILog.LogError("[Firebase] DoFetchRemoteData Fetch throttled until " + info.ThrottledEndTime);
-                                    actionOnDone(FirebaseStatus.TimeOut);
+                                    if (isProcess) actionOnDone(FirebaseStatus.TimeOut);
                                     break;
                             }
                             break;
                         case LastFetchStatus.Pending:
                             UILog.Log("[Firebase] DoFetchRemoteData Latest Fetch call still pending.");
-                            actionOnDone(FirebaseStatus.Getting);
+                            if (isProcess) actionOnDone(FirebaseStatus.Getting);
                             break;
                     }
                     isProcess = false;
@@ -347,7 +346,7 @@ public class FirebaseHelper : MonoBehaviour
                 isProcess = false;
                 actionOnDone(FirebaseStatus.TimeOut);
                 UILog.LogError("[Firebase] DoFetchRemoteData TimeOut " + elapsedTime.ToString("0.0"));
-                // After a timeout the fetch keeps running and may still call actionOnDone later.
+                // After a timeout the fetch keeps running, but no longer calls actionOnDone.
                 yield break;
             }
             TimeUtils.LogTime(false, "[Firebase] DoFetchRemoteData");
@@ -652,10 +651,10 @@ public class FirebaseHelper : MonoBehaviour
 
             if (e.Message.Data.ContainsKey("infinityLife"))
             {
-                // The 1 is lost because TryParse writes its out value even on failure. A
-                // non-numeric value gives 0, and "3" gives 3.
+                // A non-numeric value gives the default gift of 1, and "3" gives 3.
                 infinityLifeGift = 1;
-                int.TryParse(e.Message.Data["infinityLife"], out infinityLifeGift);
+                int gift;
+                if (int.TryParse(e.Message.Data["infinityLife"], out gift)) infinityLifeGift = gift;
                 // Otherwise the gift stays in infinityLifeGift for other code to apply later. The
                 // first check guards UserData, but the state read dereferences
                 // GameUIManager.instance.

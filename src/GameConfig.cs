@@ -13,7 +13,6 @@ public class GameConfig : RemoteConfig
     public string appIdAndroid;
 
     public string lastCheck;
-    public string contentUpdateTime;
     public int checkPerHour;
 
     public int countDieToRate;
@@ -65,8 +64,7 @@ public class GameConfig : RemoteConfig
 
         // Firebase Remote Config
         lastCheck = new DateTime().ToString();
-        // Hides the base class field of the same name, so base and derived code may see different
-        // values.
+        // Sets the base class field, so base and derived code see the same value.
         contentUpdateTime = "10/15/2018"; // => Test if new updated need download
         checkPerHour = 12;
 

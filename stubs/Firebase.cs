@@ -23,9 +23,14 @@ namespace Firebase
 
     public static class FirebaseApp
     {
-        // A desktop has no Play services to fix, so the dependencies are always available.
+        // A desktop has no Play services to fix, so the dependencies are available unless a test
+        // sets the error that the check fails with.
+        public static Exception dependencyError;
+
         public static Task<DependencyStatus> CheckAndFixDependenciesAsync()
         {
+            if (dependencyError != null)
+                return Task.FromException<DependencyStatus>(dependencyError);
             return Task.FromResult(DependencyStatus.Available);
         }
     }

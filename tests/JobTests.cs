@@ -14,7 +14,12 @@ public class JobTests : SceneTest
 	[Fact]
 	public void StartResolvesFirebaseAndInitializesAppsFlyer()
 	{
+		FirebaseApp.dependencyError = new InvalidOperationException("no services");
 		StartScene();
+		Assert.Equal(FirebaseStatus.Faulted, FirebaseHelper.Status);
+
+		FirebaseApp.dependencyError = null;
+		FirebaseHelper.instance.CheckStatus(false);
 
 		Assert.Equal(DependencyStatus.Available, FirebaseHelper.DependencyStatus);
 		Assert.Single(Lines("[AppsFlyer] init " + AppsFlyerHelper.instance.devKey));
@@ -95,6 +100,12 @@ public class JobTests : SceneTest
 	public void LogTrackSendsTheStageTotalsUnderTheTrackId()
 	{
 		StartScene();
+		UserData user = GameUIManager.UserData;
+		GameUIManager.UserData = null;
+		AnalyticsHelper.LogTrack("Play");
+		AnalyticsHelper.MostHardTrack();
+		AnalyticsHelper.LevelProcess("LevelUp");
+		GameUIManager.UserData = user;
 		GameUIManager.curTrack = new Track { id = "track01" };
 		GameUIManager.curStage = new Stage { index = 4, totalPlay = 5, totalPlayPass = 3, totalPlayEnd = 2, totalTime = 1.5f };
 
@@ -110,6 +121,10 @@ public class JobTests : SceneTest
 	public void RewardedAdSendsShowAndVideoEvents()
 	{
 		StartScene();
+		UserData user = GameUIManager.UserData;
+		GameUIManager.UserData = null;
+		AnalyticsHelper.ShowAdRewarded_Success("Revive");
+		GameUIManager.UserData = user;
 
 		AnalyticsHelper.ShowAdRewarded_Success("Revive");
 

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using Firebase;
 using Firebase.Messaging;
 using UnityEngine;
 using Xunit;
@@ -24,6 +25,7 @@ public abstract class SceneTest : IDisposable
 		GameUIManager.curStage = null;
 		FirebaseHelper.infinityLifeGift = 0;
 		UILog.isDebugMode = false;
+		FirebaseApp.dependencyError = null;
 		Console.SetOut(output);
 	}
 
