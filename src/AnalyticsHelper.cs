@@ -470,13 +470,12 @@ public class AnalyticsHelper : MonoBehaviour {
 
 	static public void Start(int count)
 	{
-		// Despite the name, this is whole days since first open, so "<= 7" means within the first
-		// eight days.
-		long firstDayHours = (long)GameUIManager.timeSpanFromFirstOpen.TotalDays;
+		// Whole days since first open, so "<= 7" means within the first eight days.
+		long daysFromFirstOpen = (long)GameUIManager.timeSpanFromFirstOpen.TotalDays;
 		string logEvent = "Start";
 		// Only the 20th start inside that window gets its own event name; every other count uses
 		// plain "Start".
-		if (count == 20 && firstDayHours <= 7)
+		if (count == 20 && daysFromFirstOpen <= 7)
 			logEvent += "_" + count;
         var eventData = new Dictionary<string, object>()
         {
@@ -487,11 +486,11 @@ public class AnalyticsHelper : MonoBehaviour {
 
 	static public void Unlock(int count)
 	{
-		long firstDayHours = (long)GameUIManager.timeSpanFromFirstOpen.TotalDays;
+		long daysFromFirstOpen = (long)GameUIManager.timeSpanFromFirstOpen.TotalDays;
 		string logEvent = "Unlock";
 		// Only the 3rd unlock within the first days since first open gets the suffixed name
 		// "Unlock_3".
-		if (count == 3 && firstDayHours <= 7)
+		if (count == 3 && daysFromFirstOpen <= 7)
 			logEvent += "_" + count;
         var eventData = new Dictionary<string, object>()
         {

@@ -149,9 +149,9 @@ public class AppsFlyerHelper : MonoBehaviour
 	{
         if (instance == null)
 			return;
-		long firstDayHours = (long)GameUIManager.timeSpanFromFirstOpen.TotalDays;
+		long daysFromFirstOpen = (long)GameUIManager.timeSpanFromFirstOpen.TotalDays;
         string logEvent = "Unlock";
-		if (count == 3 && firstDayHours <= 7)
+		if (count == 3 && daysFromFirstOpen <= 7)
 			logEvent += "_" + count;
         var eventData = new Dictionary<string, string>()
         {
@@ -165,9 +165,9 @@ public class AppsFlyerHelper : MonoBehaviour
 	{
 		if (instance == null)
 			return;
-		long firstDayHours = (long)GameUIManager.timeSpanFromFirstOpen.TotalDays;
+		long daysFromFirstOpen = (long)GameUIManager.timeSpanFromFirstOpen.TotalDays;
 		string logEvent = "Start";
-		if (count == 20 && firstDayHours <= 7)
+		if (count == 20 && daysFromFirstOpen <= 7)
 			logEvent += "_" + count;
 		var eventData = new Dictionary<string, string>()
 		{
@@ -181,10 +181,10 @@ public class AppsFlyerHelper : MonoBehaviour
 	{
 		eventDic = new Dictionary<eventId, int>();
 		// Every enum value gets an entry, defaulting to 0 when no stored count exists.
-		foreach (eventId eventId in Enum.GetValues(typeof(eventId)))
+		foreach (eventId id in Enum.GetValues(typeof(eventId)))
 		{
-			int eventCount = PlayerPrefs.GetInt(eventId.ToString(), 0);
-			eventDic.Add(eventId, eventCount);
+			int eventCount = PlayerPrefs.GetInt(id.ToString(), 0);
+			eventDic.Add(id, eventCount);
 		}
 	}
 
@@ -195,8 +195,8 @@ public class AppsFlyerHelper : MonoBehaviour
 	{
 		if (eventDic != null)
 		{
-			foreach (var evenDic in eventDic)
-				PlayerPrefs.SetInt(evenDic.Key.ToString(), evenDic.Value);
+			foreach (var entry in eventDic)
+				PlayerPrefs.SetInt(entry.Key.ToString(), entry.Value);
 			PlayerPrefs.Save();
 		}
 	}

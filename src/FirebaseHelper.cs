@@ -642,12 +642,12 @@ public class FirebaseHelper : MonoBehaviour
         {
             if (OnReceivedMessageData != null)
                 OnReceivedMessageData(e.Message.Data);
-            string process = string.Empty;
+            string dataText = string.Empty;
             foreach (var item in e.Message.Data)
             {
-                process += "[" + item.Key + "]: " + item.Value + "\n";
+                dataText += "[" + item.Key + "]: " + item.Value + "\n";
             }
-            Debug.Log("[Firebase] OnMessageReceived: " + process);
+            Debug.Log("[Firebase] OnMessageReceived: " + dataText);
 
             if (e.Message.Data.ContainsKey("infinityLife"))
             {
