@@ -501,42 +501,38 @@ public class AnalyticsHelper : MonoBehaviour {
 
 	static public void LivesEmpty(string screen)
 	{
-		string logEvent = "LivesEmpty";
 		var eventData = new Dictionary<string, object>()
 		{
 			{ "screen", screen }
 		};
-		LogEvent(logEvent, eventData);
+		LogEvent("LivesEmpty", eventData);
 	}
 
 	static public void LivesEmptyThenQuit(string screen)
 	{
-		string logEvent = "LivesEmptyThenQuit";
 		var eventData = new Dictionary<string, object>()
 		{
 			{ "screen", screen }
 		};
-		LogEvent(logEvent, eventData);
+		LogEvent("LivesEmptyThenQuit", eventData);
 	}
 
 	static public void LivesEmptyThenComeBack(string screen)
 	{
-		string logEvent = "LivesEmptyThenComeBack";
 		var eventData = new Dictionary<string, object>()
 		{
 			{ "screen", screen }
 		};
-		LogEvent(logEvent, eventData);
+		LogEvent("LivesEmptyThenComeBack", eventData);
 	}
 
 	static public void SuggestUnlock(string action)
 	{
-		string logEvent = "SuggestUnlock";
 		var eventData = new Dictionary<string, object>()
 		{
 			{ "action", action }
 		};
-		LogEvent(logEvent, eventData);
+		LogEvent("SuggestUnlock", eventData);
 	}
 
 	public void LivesByAds(string screen)
@@ -544,12 +540,11 @@ public class AnalyticsHelper : MonoBehaviour {
         // Counted only when lives had run out; UserData must not be null here.
         if (GameUIManager.UserData.currentLife == 0)
         {
-            string logEvent = "LivesByAds";
             var eventData = new Dictionary<string, object>()
             {
                 { "screen", screen }
             };
-            LogEvent(logEvent, eventData);
+            LogEvent("LivesByAds", eventData);
         }
     }
 
@@ -557,12 +552,11 @@ public class AnalyticsHelper : MonoBehaviour {
     {
         if (GameUIManager.UserData.currentLife == 0)
         {
-            string logEvent = "LivesByIAP";
             var eventData = new Dictionary<string, object>()
             {
                 { "package", package }
             };
-            LogEvent(logEvent, eventData);
+            LogEvent("LivesByIAP", eventData);
         }
     }
 

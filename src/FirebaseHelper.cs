@@ -526,8 +526,7 @@ public class FirebaseHelper : MonoBehaviour
             // Dropped silently until Firebase is available. Values are sent as their ToString
             // text, so a bool becomes "True" or "False".
             if (instance == null || DependencyStatus != DependencyStatus.Available) return;
-            string value = property.ToString();
-            FirebaseAnalytics.SetUserProperty(name, value);
+            FirebaseAnalytics.SetUserProperty(name, property.ToString());
         }
         catch (System.Exception ex)
         {
