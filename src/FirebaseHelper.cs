@@ -537,37 +537,35 @@ public class FirebaseHelper : MonoBehaviour
     // Log Event
     public static void LogEvent(string name, Dictionary<string, object> dictionary = null)
     {
+        if (instance == null || DependencyStatus != DependencyStatus.Available) return;
+        if (string.IsNullOrEmpty(name)) return;
+        // Cuts names of 32 characters or more down to 32, for example a 40-character name
+        // keeps its first 32.
+        if (name.Length >= 32) name = name.Substring(0, 32);
+        try
         {
-            if (instance == null || DependencyStatus != DependencyStatus.Available) return;
-            if (string.IsNullOrEmpty(name)) return;
-            // Cuts names of 32 characters or more down to 32, for example a 40-character name
-            // keeps its first 32.
-            if (name.Length >= 32) name = name.Substring(0, 32);
-            try
+            if (dictionary != null)
             {
-                if (dictionary != null)
+                // Only float, long and int keep numeric parameters. Any other type, double
+                // included, is sent as its text, and a null value throws here and is caught
+                // below.
+                Parameter[] parameters = dictionary.Select(x =>
                 {
-                    // Only float, long and int keep numeric parameters. Any other type, double
-                    // included, is sent as its text, and a null value throws here and is caught
-                    // below.
-                    Parameter[] parameters = dictionary.Select(x =>
-                    {
-                        if (x.Value is float) return new Parameter(x.Key, (float)x.Value);
-                        if (x.Value is long) return new Parameter(x.Key, (long)x.Value);
-                        if (x.Value is int) return new Parameter(x.Key, (int)x.Value);
-                        return new Parameter(x.Key, x.Value.ToString());
-                    }).ToArray();
-                    FirebaseAnalytics.LogEvent(name, parameters);
-                }
-                else
-                {
-                    FirebaseAnalytics.LogEvent(name);
-                }
+                    if (x.Value is float) return new Parameter(x.Key, (float)x.Value);
+                    if (x.Value is long) return new Parameter(x.Key, (long)x.Value);
+                    if (x.Value is int) return new Parameter(x.Key, (int)x.Value);
+                    return new Parameter(x.Key, x.Value.ToString());
+                }).ToArray();
+                FirebaseAnalytics.LogEvent(name, parameters);
             }
-            catch (System.Exception ex)
+            else
             {
-                Debug.LogError("[Firebase] LogEvent: " + ex.Message);
+                FirebaseAnalytics.LogEvent(name);
             }
+        }
+        catch (System.Exception ex)
+        {
+            Debug.LogError("[Firebase] LogEvent: " + ex.Message);
         }
     }
 
@@ -578,39 +576,37 @@ public class FirebaseHelper : MonoBehaviour
         int score = -1, float play_time = -1,
         string obstacle = "")
     {
+        if (instance == null || DependencyStatus != DependencyStatus.Available) return;
+        if (string.IsNullOrEmpty(event_name)) return;
+        if (event_name.Length >= 32) event_name = event_name.Substring(0, 32);
+        // Logs nothing unless both a current track and a current stage are set.
+        if (GameUIManager.curTrack != null && GameUIManager.curStage != null)
         {
-            if (instance == null || DependencyStatus != DependencyStatus.Available) return;
-            if (string.IsNullOrEmpty(event_name)) return;
-            if (event_name.Length >= 32) event_name = event_name.Substring(0, 32);
-            // Logs nothing unless both a current track and a current stage are set.
-            if (GameUIManager.curTrack != null && GameUIManager.curStage != null)
-            {
-                List<Parameter> parameters = new List<Parameter>();
-                parameters.Add(new Parameter("name", GameUIManager.curTrack.name));
-                parameters.Add(new Parameter("id", GameUIManager.curTrack.id));
-                parameters.Add(new Parameter("unlock", GameUIManager.curStage.unlock == 1 ? "default" : "ads"));
-                parameters.Add(new Parameter("star", star));
-                // process and pefect are added only when play_time is positive, whatever their own
-                // values.
-                if (play_time > 0)
-                    parameters.Add(new Parameter("process", process));
-                if (play_time > 0)
-                    parameters.Add(new Parameter("pefect", pefect));
-                if (play_time > 0)
-                    parameters.Add(new Parameter("play_time", play_time));
-                if (score > 0)
-                    parameters.Add(new Parameter("score", score));
-                if (!string.IsNullOrEmpty(obstacle))
-                    parameters.Add(new Parameter("obstacle", obstacle));
+            List<Parameter> parameters = new List<Parameter>();
+            parameters.Add(new Parameter("name", GameUIManager.curTrack.name));
+            parameters.Add(new Parameter("id", GameUIManager.curTrack.id));
+            parameters.Add(new Parameter("unlock", GameUIManager.curStage.unlock == 1 ? "default" : "ads"));
+            parameters.Add(new Parameter("star", star));
+            // process and pefect are added only when play_time is positive, whatever their own
+            // values.
+            if (play_time > 0)
+                parameters.Add(new Parameter("process", process));
+            if (play_time > 0)
+                parameters.Add(new Parameter("pefect", pefect));
+            if (play_time > 0)
+                parameters.Add(new Parameter("play_time", play_time));
+            if (score > 0)
+                parameters.Add(new Parameter("score", score));
+            if (!string.IsNullOrEmpty(obstacle))
+                parameters.Add(new Parameter("obstacle", obstacle));
 
-                try
-                {
-                    FirebaseAnalytics.LogEvent(event_name, parameters.ToArray());
-                }
-                catch (System.Exception ex)
-                {
-                    Debug.LogError("[Firebase] LogEvent: " + ex.Message);
-                }
+            try
+            {
+                FirebaseAnalytics.LogEvent(event_name, parameters.ToArray());
+            }
+            catch (System.Exception ex)
+            {
+                Debug.LogError("[Firebase] LogEvent: " + ex.Message);
             }
         }
     }
@@ -618,13 +614,11 @@ public class FirebaseHelper : MonoBehaviour
     // Log screens.
     public static void LogScreen(string screenName, string screenPopup = "None")
     {
-        {
-            if (instance == null || DependencyStatus != DependencyStatus.Available) return;
-            // The default "None" popup is required; passing null or empty for it drops the screen
-            // log.
-            if (string.IsNullOrEmpty(screenName) || string.IsNullOrEmpty(screenPopup)) return;
-            FirebaseAnalytics.SetCurrentScreen(screenName, screenPopup);
-        }
+        if (instance == null || DependencyStatus != DependencyStatus.Available) return;
+        // The default "None" popup is required; passing null or empty for it drops the screen
+        // log.
+        if (string.IsNullOrEmpty(screenName) || string.IsNullOrEmpty(screenPopup)) return;
+        FirebaseAnalytics.SetCurrentScreen(screenName, screenPopup);
     }
 
     static void OnTokenReceived(object sender, TokenReceivedEventArgs e)
