@@ -274,10 +274,10 @@ public class FirebaseHelper : MonoBehaviour
         {
             bool isProcess = true;
             float elapsedTime = 0f;
-            // Debug builds always fetch fresh values. The FetchAsync call after this if statement
-            // runs in every build, not only in debug.
+            // Debug builds always fetch fresh values.
             if (UILog.isDebugMode)
-                cacheExpiration = TimeSpan.Zero; FirebaseRemoteConfig.FetchAsync(cacheExpiration).ContinueWith(fetchTask =>
+                cacheExpiration = TimeSpan.Zero;
+            FirebaseRemoteConfig.FetchAsync(cacheExpiration).ContinueWith(fetchTask =>
                 {
                     if (fetchTask.IsCanceled)
                     {
